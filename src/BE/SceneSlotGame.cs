@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
 using System;
 using UnityEngine.SceneManagement;
 
@@ -163,6 +161,7 @@ namespace BE
 
             // Saved at once, so a bought pack is kept even if the game quits right after.
             BESetting.Gold.ChangeDelta(shopValue);
+            Slot.Gold = (float)BESetting.Gold.Target ();
             BESetting.Save();
 
             ShopPanel.SetActive(false);
@@ -390,8 +389,8 @@ namespace BE
 
                 if (ret == SlotReturnCode.Success) {
                 spinCounterForAds++;
-                ButtonEnable (false);
                     UpdateUI ();
+                ButtonEnable (false);
                    // Gold is saved right after a successful spin, so the bet deduction persists.
                    BESetting.Gold.ChangeTo (Slot.Gold);
 			    BESetting.Save ();
