@@ -290,7 +290,7 @@ namespace UnityEngine
     // Kept in a file, as on a phone; written by Save.
     public static class PlayerPrefs
     {
-        public static string path = "PlayerPrefs.txt";
+        const string path = "PlayerPrefs.txt";
         static Dictionary<string, string> values;
 
         static Dictionary<string, string> Values
