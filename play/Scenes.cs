@@ -106,7 +106,7 @@ namespace Play
             return panel;
         }
 
-        public T Find<T>(string label) where T : class
+        T Find<T>(string label) where T : class
         {
             return Panels.First(p => p.label == label).panel.GetComponent<T>();
         }
