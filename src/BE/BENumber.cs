@@ -18,7 +18,6 @@ namespace BE
         double min;
         double max;
         double target;
-        double shown;
         List<Text> texts = new List<Text>();
 
         public BENumber(IncType type, string format, float min, float max, float value)
@@ -26,13 +25,13 @@ namespace BE
             this.format = format;
             this.min = min;
             this.max = max;
-            target = shown = value;
+            target = value;
         }
 
         public void AddUIText(Text text)
         {
             texts.Add(text);
-            text.text = shown.ToString(format);
+            text.text = target.ToString(format);
         }
 
         public void ChangeTo(double value)
@@ -50,12 +49,11 @@ namespace BE
             return target;
         }
 
-        // Called once a frame: the shown value takes the target's and every text shows it.
+        // Called once a frame: every text shows the value.
         public void Update()
         {
-            shown = target;
             foreach (Text text in texts)
-                text.text = shown.ToString(format);
+                text.text = target.ToString(format);
         }
     }
 }
