@@ -65,12 +65,14 @@ namespace Play
 
             game.ShopPanel = scene.Panel("Shop", null);
             game.ShopPanel.AddComponent<UISGShop>();
-            game.paytablePanel = scene.Panel("Pay table", Label("PayTableList"));
-            game.paytablePanel.AddComponent<UISGPayTable>().textList = scene.Panels.Last().text;
+            Text payTableList = Label("PayTableList");
+            game.paytablePanel = scene.Panel("Pay table", payTableList);
+            game.paytablePanel.AddComponent<UISGPayTable>().textList = payTableList;
             scene.Panel("Options", null).AddComponent<UISGOption>();
-            UISGMessage message = scene.Panel("Message", Label("MessageText")).AddComponent<UISGMessage>();
+            Text messageText = Label("MessageText");
+            UISGMessage message = scene.Panel("Message", messageText).AddComponent<UISGMessage>();
             message.textTitle = Label("MessageTitle");
-            message.textMessage = scene.Panels.Last().text;
+            message.textMessage = messageText;
             scene.Panel("Double game", null).AddComponent<UIDoubleGame>();
             game.FreeSpinBackground = scene.Panel("Free spins won", game.FreeSpinTotalText = Label("FreeSpinTotal"));
             game.WinningDialogBox = scene.Panel("Win dialog", game.WinningLabel = Label("WinningLabel"));
