@@ -143,12 +143,16 @@ public class SlotTests
         Open(0);
         Do("spin");
         Assert.Equal(0f, Slot.Gold);
-        Assert.True(Showing("Shop"));
+        Assert.True(Showing("Shop") && Game.SpinButton.activeSelf);
         Do("buy 50");
         Assert.False(Showing("Shop"));
         Assert.Equal(50f, PlayerPrefs.GetFloat("Gold"));
         Do("spin", "stop");
         Assert.Equal(49f, PlayerPrefs.GetFloat("Gold"));
+        Do("max", "auto 2");
+        Engine.Run(1);
+        Assert.Equal(3, GameDataExample.GetGameCount());
+        Assert.True(Game.SpinButton.activeSelf && !Game.isAutoSpinOn);
         Do("shop");
         Assert.True(Showing("Shop"));
         Assert.NotNull(scene.Execute("buy x"));
@@ -257,11 +261,11 @@ public class SlotTests
             Engine.Frame();
             Assert.True(GameDataExample.GetGameCount() == games || !Showing("Win dialog"));
         }
-        Assert.Equal(4, GameDataExample.GetGameCount());
+        Assert.Equal(3, GameDataExample.GetGameCount());
         Assert.True(Game.userButtons.All(b => b.interactable));
         Do("auto 0");
         Assert.True(Game.AutoSpinSliderPanel.GetComponent<Animation>().IsPlaying("SlideDown"));
-        Assert.Equal(4, GameDataExample.GetGameCount());
+        Assert.Equal(3, GameDataExample.GetGameCount());
         Assert.True(Game.userButtons.All(b => b.interactable));
     }
 

@@ -405,11 +405,15 @@ namespace BE
 
                 }
 
-                // Shows the remaining auto spins, then counts down. Once the counter is below 1,
-                // auto spin is switched off.
+                // Shows the remaining auto spins, then counts down. Auto spin is switched off as the
+                // counter reaches 0, so no further spin starts.
                 if (isAutoSpinOn&&autoSpinCounter>=1) {
                     textInfo.text = "Auto spin " + autoSpinCounter.ToString ();
                     autoSpinCounter--;
+                    if (autoSpinCounter < 1)
+                    {
+                        FalseAutospin();
+                    }
                 }
                 else if ( autoSpinCounter < 1)
                 {
@@ -425,7 +429,11 @@ namespace BE
                 else
                 {
                     if (SlotReturnCode.NoGold == ret) {
-                        // A spin refused for lack of gold opens the shop.
+                        // A spin refused for lack of gold ends auto spin, gives back the spin button and
+                        // the other buttons, and opens the shop.
+                        FalseAutospin();
+                        ChangeSpinButtonStatus (true);
+                        ButtonEnable (true);
                         ShopPanel.SetActive (true);
                     }
                 }
