@@ -98,7 +98,6 @@ namespace BE
             ActivateCardGame();
 			
 			Debug.Log(GameDataExample.GetGameCount() % RotatorThreshold);
-            int removeValue = PlayerPrefs.GetInt("RemoveAds");
             BESetting.Gold.AddUIText(textGold);
 
             // The win counter runs from 0 to 10000000000 and shows thousands separators, e.g.
