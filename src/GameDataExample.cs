@@ -154,8 +154,8 @@ public class GameDataExample
     }
 
     /// <summary>
-    /// Each entry holds two targets joined by SpecialCharacter, score first then time per the class
-    /// summary, e.g. "25000-5000" for level 2. Running it again overwrites the same nine keys.
+    /// Each entry holds two targets joined by SpecialCharacter, e.g. "25000-5000" for level 2.
+    /// Running it again overwrites the same nine keys.
     /// </summary>
     public static void SetUpLevels()
     {
